@@ -1,8 +1,6 @@
 using NordeBex.Properties;
 using System.Windows.Forms;
-using static LannoRoTest.FormPage;
 
-using LannoRoTest;
 
 
 namespace NordeBex

@@ -1,4 +1,3 @@
-using LannoRoTest;
 using NordeBex;
 using System;
 using System.Collections.Generic;
@@ -21,7 +20,9 @@ namespace NordeBex
         private static FontLibrary inst = new FontLibrary();
         public static System.Drawing.FontFamily[] Families
         {
-            get { return inst.privateFont.Families; }
+            // Mono's libgdiplus cannot measure a font of a private collection, so there the
+            // installed family of the same name is handed out.
+            get { return Type.GetType("Mono.Runtime") != null ? new[] { new System.Drawing.FontFamily(inst.privateFont.Families[0].Name) } : inst.privateFont.Families; }
         }
         public FontLibrary()
 
