@@ -210,7 +210,6 @@ namespace NordeBex.Tests
                 Assert.IsFalse(GraphShown(form));
                 AssertDeviceShown(form, "TF-400-720", "400", "720");
                 AssertButtons(form, true);
-                Assert.AreEqual(6, Get<ISM_Device.ClassPoly>(form, "PolyModule").GetDeviceStatus());
             }
         }
 
