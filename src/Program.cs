@@ -20,8 +20,7 @@ namespace NordeBex
         private static FontLibrary inst = new FontLibrary();
         public static System.Drawing.FontFamily[] Families
         {
-            // Mono's libgdiplus cannot measure a font of a private collection, so there the
-            // installed family of the same name is handed out.
+            // Mono's libgdiplus cannot measure private-collection fonts: use the installed family.
             get { return Type.GetType("Mono.Runtime") != null ? new[] { new System.Drawing.FontFamily(inst.privateFont.Families[0].Name) } : inst.privateFont.Families; }
         }
         public FontLibrary()
