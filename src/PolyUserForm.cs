@@ -785,7 +785,6 @@ namespace NordeBex
                 else if (m == -21)
                 {
                     CurrentGraphVisible(false);
-                    bSetWaveOk = true;
                 }
 
                 PolyStatusDisp(m);
