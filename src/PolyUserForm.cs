@@ -136,8 +136,6 @@ namespace NordeBex
             presetFilePath = Application.StartupPath + "\\preset.ini";
             WaveFilePath = "";
 
-            System.Drawing.Text.PrivateFontCollection pfc = new System.Drawing.Text.PrivateFontCollection();
-
             GuiButtonEn(false);
             PolyStatusDisp(1);
 
