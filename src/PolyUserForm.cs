@@ -137,7 +137,7 @@ namespace NordeBex
             WaveFilePath = "";
 
             GuiButtonEn(false);
-            PolyStatusDisp(1);
+            PolyStatusDisp((int)Polymsg.MSG_DEVICE_SEARCHING);
 
             
             // The opacity knob starts at the right end of its base, which corresponds to full
@@ -180,7 +180,7 @@ namespace NordeBex
                         {
                             // Status 1 is shown first so the label changes before ConnectPoly
                             // blocks for up to about 30 s of polling.
-                            PolyStatusDisp(1);
+                            PolyStatusDisp((int)Polymsg.MSG_DEVICE_SEARCHING);
                             PolyStatusDisp(ConnectPoly());
                         }
                     }
@@ -279,12 +279,12 @@ namespace NordeBex
         /// </summary>
         private int ConnectPoly()
         {
-            if (WaveFilePath == "") return -2;
+            if (WaveFilePath == "") return (int)Polymsg.ERR_DEVICE_FILE_NOT_FOUND;
 
             int stat = PolyModule.PolyConnect(WaveFilePath);
-            if (stat == 0)
+            if (stat == (int)Polymsg.MSG_NO_ERROR)
             {
-                if (PolyModule.GetInforData(ref sModelName, ref sSerialNum, ref sWaveRange) == 0)
+                if (PolyModule.GetInforData(ref sModelName, ref sSerialNum, ref sWaveRange) == (int)Polymsg.MSG_NO_ERROR)
                 {
                     setModelNametext(sModelName);
 
@@ -303,10 +303,10 @@ namespace NordeBex
                     for (int i=0; i<300; i++)
                     {
                         stat = PolyModule.GetDeviceStatus();
-                        if (stat == 6)
+                        if (stat == (int)Polymsg.MSG_DEVICE_READY)
                         {
                             GuiButtonEn(true);
-                            return 2;
+                            return (int)Polymsg.MSG_CONNCTION_OK;
                         }
 
                         PolyStatusDisp(stat);
@@ -773,14 +773,14 @@ namespace NordeBex
             // form handle is not created or has been disposed.
             this.Invoke((MethodInvoker)(delegate ()
             {
-                if (m == 3)
+                if (m == (int)Polymsg.MSG_SET_WAVE_OK)
                 {
                     CurrentGraphVisible(true);
                     PolyModule.GetCurrentWavelength(ref curSW, ref curCWL, ref curLW, ref curFWHM);
                     SetCurGraphBarDisp();
                     bSetWaveOk = true;
                 }
-                else if (m == -21)
+                else if (m == (int)Polymsg.ERR_NOT_FOUND_WAVE)
                 {
                     CurrentGraphVisible(false);
                 }
@@ -886,14 +886,14 @@ namespace NordeBex
             if (cwsw != "" && fwhmlw != "")
             {
                 int ret = PolyModule.SetWavelength(cwsw, fwhmlw);
-                if (ret == 0)
+                if (ret == (int)Polymsg.MSG_NO_ERROR)
                 {
                     CurrentGraphVisible(true);
                     PolyModule.GetCurrentWavelength(ref curSW, ref curCWL, ref curLW, ref curFWHM);
                     SetCurGraphBarDisp();
                     bSetWaveOk = true;
 
-                    PolyStatusDisp(3);
+                    PolyStatusDisp((int)Polymsg.MSG_SET_WAVE_OK);
                 }
                 else
                 {
@@ -903,7 +903,7 @@ namespace NordeBex
             }
             else
             {
-                PolyStatusDisp(-21);
+                PolyStatusDisp((int)Polymsg.ERR_NOT_FOUND_WAVE);
             }
         }
 
@@ -1251,7 +1251,7 @@ namespace NordeBex
             for (int i = 0; i < 100; i++)
             {
                 int stat = PolyModule.GetDeviceStatus();
-                if (stat == 6)
+                if (stat == (int)Polymsg.MSG_DEVICE_READY)
                 {
                     setModelNametext(sModelName);
 
@@ -1259,7 +1259,7 @@ namespace NordeBex
                     labelEndWavelength.Text = sWaveRange.Split('-')[1];
 
                     GuiButtonEn(true);
-                    PolyStatusDisp(2);
+                    PolyStatusDisp((int)Polymsg.MSG_CONNCTION_OK);
                     return;
                 }
                 PolyStatusDisp(stat);
@@ -1297,7 +1297,7 @@ namespace NordeBex
 
         private void pictureBoxButBlank_Click(object sender, EventArgs e)
         {
-            if (PolyModule.GoBlankPosition() == 0)
+            if (PolyModule.GoBlankPosition() == (int)Polymsg.MSG_NO_ERROR)
             {
                 CurrentGraphVisible(false);
                 labelStatus.Text = "Blank position ok.";
@@ -1354,7 +1354,7 @@ namespace NordeBex
                 else
                 {
                     int ret = PolyModule.ScanWavelength(startWave, stopWave, fwhm, waveStep, stepDelay);
-                    if (ret == 0)
+                    if (ret == (int)Polymsg.MSG_NO_ERROR)
                     {
                         // Scan completion is detected by polling ScanRunning on timerScan, once a
                         // second.
